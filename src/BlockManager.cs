@@ -377,8 +377,9 @@ public class BlockManager : MonoBehaviour, IBlockManager
         }
 
         HashSet<int> arrHash = new HashSet<int>();
-        // Draws distinct indices until around2 are chosen. If around2 is larger than
-        // arrList.Count, no unused index remains and the loop never ends.
+        // Draws distinct indices until around2 are chosen; no more can be doubled than the row has
+        // plain blocks, or no unused index would remain.
+        around2 = Mathf.Min(around2, arrList.Count);
         for (int i = 0; i < around2; i++)
         {
             int randomIndex = UnityEngine.Random.Range(0, arrList.Count);
