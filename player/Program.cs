@@ -18,7 +18,7 @@ namespace Player
             PlayerPrefs.FilePath = Path.GetFullPath(at >= 0 && at + 1 < args.Length ? args[at + 1] : "prefs.json");
             Scenes.Register();
             Engine.LoadScene(Scenes.Start);
-            Engine.Frame();
+            Engine.Run(0.1f);
             string line;
             while ((line = Console.ReadLine()) != null)
                 if (line.Trim().Length > 0) Console.Out.Write(Run(line));

@@ -236,7 +236,7 @@ namespace Player
             {
                 RectTransform level = Make("Level" + (i + 1), scene.scrollContent).AddComponent<RectTransform>();
                 level.anchoredPosition = new Vector2(i % 4 * 150, 100 + i / 4 * 200);
-                Make("bright", level, false);
+                Label("bright", level, "level " + (i + 1) + " open", false);
                 return level;
             }).ToArray();
         }

@@ -14,6 +14,7 @@ public static class Play
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
         Player.Scenes.Register();
         Load(Player.Scenes.Start);
+        Engine.Run(0.1f);
     }
 
     /// <summary>A new install: no saved prefs, time running.</summary>
