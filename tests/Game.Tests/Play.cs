@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using UnityEngine;
@@ -8,10 +10,11 @@ using Xunit;
 /// <summary>Runs the game as the player does: its prefabs and scenes, from the start scene on.</summary>
 public static class Play
 {
+    // No request leaves the machine: a proxy on a closed local port, unless a test starts the rank server.
+    static readonly IWebProxy NoServer = new WebProxy("http://127.0.0.1:9");
     static Play()
     {
-        // No request leaves the machine: a proxy on a closed local port, unless a test points it at the rank server.
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+        HttpClient.DefaultProxy = NoServer;
         Player.Scenes.Register();
         Load(Player.Scenes.Start);
         Engine.Run(0.1f);
@@ -22,6 +25,7 @@ public static class Play
     {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
+        AudioManager.Instance.toplistLowestScore = 56;
     }
 
     public static void Load(string scene)
@@ -31,4 +35,20 @@ public static class Play
     }
 
     public static T Find<T>(string name) where T : class => Engine.FindAny(name).GetComponent<T>();
+
+    /// <summary>Starts a rank server stand-in with nothing stored, reached as the proxy until disposed.</summary>
+    public static IDisposable RankServer()
+    {
+        var app = global::RankServer.Server.Build(0);
+        app.StartAsync().Wait();
+        HttpClient.DefaultProxy = new WebProxy(app.Urls.First());
+        return new Stop(() => { HttpClient.DefaultProxy = NoServer; app.StopAsync().Wait(); });
+    }
+
+    sealed class Stop : IDisposable
+    {
+        readonly Action stop;
+        public Stop(Action stop) { this.stop = stop; }
+        public void Dispose() => stop();
+    }
 }
