@@ -26,6 +26,9 @@ public static class Play
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
         AudioManager.Instance.toplistLowestScore = 56;
+        AudioManager.Instance.openMusic = 1;
+        AudioManager.Instance.openAd = 1;
+        GameManager.currGameMode = GAME_MODE.ENDLESS;
     }
 
     public static void Load(string scene)
@@ -33,6 +36,22 @@ public static class Play
         Engine.LoadScene(scene);
         Engine.Frame();
     }
+
+    /// <summary>An endless game left at a row, with its board as SaveData writes it (number or -1/-2, x, y).</summary>
+    public static void SavedGame(int row, string board, int balls = 1)
+    {
+        PlayerPrefs.SetInt("ProgressRow", row);
+        PlayerPrefs.SetString("ProgressStr", board);
+        PlayerPrefs.SetInt("ProgressBall", balls);
+        PlayerPrefs.SetString("ProgressBallPosition", "0,-3.58");
+    }
+
+    public static string Run(string command) => Player.Program.Run(command);
+
+    public static string Text(string name) => Find<UnityEngine.UI.Text>(name).text;
+
+    public static GameObject[] With<T>() where T : class =>
+        Engine.Objects.Where(o => o.GetComponent<T>() != null).ToArray();
 
     public static T Find<T>(string name) where T : class => Engine.FindAny(name).GetComponent<T>();
 

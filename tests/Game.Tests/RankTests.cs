@@ -16,13 +16,13 @@ public class RankTests
         {
             PlayerPrefs.SetInt("Best", 120);
             Play.Load("MainMenu");
-            Player.Program.Run("click MainMenu OnClickAd");
+            Play.Run("click MainMenu OnClickAd");
             Assert.Equal(0, List.childCount);
-            Player.Program.Run("click RankUI OnInputEnd Ann");
+            Play.Run("click RankUI OnInputEnd Ann");
             Assert.Equal("Rename Success", Play.Find<Text>("ChangeTip").text);
 
-            Player.Program.Run("click RankUI OnClickClose");
-            Player.Program.Run("click MainMenu OnClickAd");
+            Play.Run("click RankUI OnClickClose");
+            Play.Run("click MainMenu OnClickAd");
             Assert.Equal(1, List.childCount);
             Assert.Equal("Ann", Cell(0, "NameText"));
             Assert.Equal("120", Cell(0, "ScoreText"));
@@ -40,18 +40,18 @@ public class RankTests
         {
             PlayerPrefs.SetInt("Best", 10);
             Play.Load("MainMenu");
-            Player.Program.Run("click MainMenu OnClickAd");
-            Player.Program.Run("click RankUI OnInputEnd the admin");
+            Play.Run("click MainMenu OnClickAd");
+            Play.Run("click RankUI OnInputEnd the admin");
             Text tip = Play.Find<Text>("ChangeTip");
             Assert.Equal("Invalid name", tip.text);
             Assert.Equal(Color.red, tip.color);
             Assert.Equal("", PlayerPrefs.GetString("Username"));
 
-            Player.Program.Run("click RankUI OnInputEnd Bob");
+            Play.Run("click RankUI OnInputEnd Bob");
             Assert.Equal("Rename Success", tip.text);
             Assert.Equal("Bob", PlayerPrefs.GetString("Username"));
-            Player.Program.Run("click RankUI OnClickClose");
-            Player.Program.Run("click MainMenu OnClickAd");
+            Play.Run("click RankUI OnClickClose");
+            Play.Run("click MainMenu OnClickAd");
             Assert.Equal(0, List.childCount);
         }
     }
@@ -61,7 +61,7 @@ public class RankTests
     {
         Play.Fresh();
         Play.Load("MainMenu");
-        Player.Program.Run("click MainMenu OnClickAd");
+        Play.Run("click MainMenu OnClickAd");
         Text tip = Play.Find<Text>("TipText");
         Assert.Equal("Loading failed", tip.text);
         Assert.Equal(Color.red, tip.color);
