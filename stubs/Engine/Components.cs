@@ -60,9 +60,8 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text { get; set; } = "";
-        public bool isFocused { get; private set; }
 
-        public void ActivateInputField() => isFocused = true;
+        public void ActivateInputField() { }
     }
 
     public class GridLayoutGroup : MonoBehaviour { }

@@ -106,7 +106,6 @@ namespace UnityEngine
         public static GameObject Find(string name) =>
             Engine.objects.Find(o => o.name == name && o.activeInHierarchy);
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
@@ -125,11 +124,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() where T : class => go.GetComponent<T>();
         public bool CompareTag(string t) => go.CompareTag(t);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 
         public T GetComponentInChildren<T>() where T : class
         {

@@ -38,7 +38,6 @@ namespace UnityEngine
     public sealed class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
     }
 
@@ -94,8 +93,8 @@ namespace UnityEngine
             string message = entered ? "OnCollisionEnter2D" : "OnCollisionStay2D";
             ContactPoint2D[] at = { new ContactPoint2D { point = q, normal = normal } };
             ContactPoint2D[] back = { new ContactPoint2D { point = q, normal = -normal } };
-            Engine.Send(mover.gameObject, message, new Collision2D { gameObject = other.gameObject, collider = other, contacts = at });
-            Engine.Send(other.gameObject, message, new Collision2D { gameObject = mover.gameObject, collider = mover, contacts = back });
+            Engine.Send(mover.gameObject, message, new Collision2D { gameObject = other.gameObject, contacts = at });
+            Engine.Send(other.gameObject, message, new Collision2D { gameObject = mover.gameObject, contacts = back });
         }
 
         // The point of the other collider nearest to p, and the normal from it towards p.
