@@ -18,6 +18,9 @@ public class BoardTests
         Play.Load("Game");
         Engine.Run(0.5f);
         Assert.DoesNotContain(RowAt(3.2f), o => o.GetComponent<AddBall>() != null);
+        string screen = Play.Run("show");
+        Assert.StartsWith("scene Game\n", screen);
+        Assert.Contains("\nblock " + RowAt(3.2f).First(o => o.GetComponent<Block>() != null).GetComponent<Block>().num + " (", screen);
         for (int turn = 1; turn <= 6; turn++)
         {
             GameObject[] row = RowAt(3.2f);
