@@ -26,13 +26,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Engine.Instantiate(original);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
-        public static void Destroy(Object obj) => Engine.Destroy(obj as GameObject ?? (obj as Component)?.gameObject);
+        public static void Destroy(Object obj) => Engine.Destroy(Owner(obj));
+        public static void DontDestroyOnLoad(Object target) => Owner(target).kept = true;
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.kept = true;
-        }
+        /// <summary>The object itself, or the object a component sits on.</summary>
+        internal static GameObject Owner(Object o) => o as GameObject ?? (o as Component)?.gameObject;
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static float time;
         static int frameCount;
         public static string SceneName { get; private set; }
-        public static IEnumerable<GameObject> Objects => objects.Where(o => o.activeInHierarchy).ToList();
+        public static List<GameObject> Objects => objects.Where(o => o.activeInHierarchy).ToList();
 
         public static void RegisterPrefab(string name, Object prefab) => prefabs[name] = prefab;
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -59,8 +59,12 @@ namespace UnityEngine
             }
             foreach (Routine r in routines.ToList())
                 if (r.due <= time && r.frame <= frameCount) Advance(r);
-            foreach (GameObject go in doomed.ToList()) Remove(go);
-            doomed.Clear();
+            while (doomed.Count > 0)
+            {
+                GameObject go = doomed[0];
+                doomed.RemoveAt(0);
+                Remove(go);
+            }
         }
 
         static List<MonoBehaviour> Live() =>
@@ -181,7 +185,7 @@ namespace UnityEngine
         /// <summary>Copies the object, its children and their components, pointing references inside the copy at the copies.</summary>
         internal static Object Instantiate(Object original)
         {
-            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            GameObject src = Object.Owner(original);
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(src, null, map);
             copy.name = src.name + "(Clone)";

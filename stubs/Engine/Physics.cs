@@ -48,7 +48,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<GameObject> active = Engine.Objects.ToList();
+            List<GameObject> active = Engine.Objects;
             List<Collider2D> statics = active.Where(o => o.GetComponent<Rigidbody2D>() == null)
                 .SelectMany(o => o.components.OfType<Collider2D>()).ToList();
             HashSet<(Collider2D, Collider2D)> stayed = new HashSet<(Collider2D, Collider2D)>();
