@@ -289,6 +289,9 @@ namespace Player
                 result.bestText = Label("OverBestText", over.transform);
                 result.shareButton = Make("ShareButton", over.transform);
                 result.sharePanel = sharePanel;
+                GameObject reliveButton = Make("ReliveButton", over.transform);
+                reliveButton.AddComponent<AudioSource>();
+                reliveButton.AddComponent<ReliveButton>();
             }
 
             GameObject reliveObj = Make("Relive", null, false);

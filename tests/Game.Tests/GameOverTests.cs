@@ -55,6 +55,8 @@ public class GameOverTests
             Assert.Equal(0, PlayerPrefs.GetInt("ProgressRow"));
             Assert.True(GameObject.Find("ShareButton") != null);
             Engine.Run(0.1f);
+            Play.Run("click ReliveButton UpdateReliveNum 1");
+            Assert.True(Play.Find<AudioSource>("ReliveButton").isPlaying);
 
             Play.Run("click GameOver OnReplay");
             Assert.Equal(1, Time.timeScale);
