@@ -137,10 +137,12 @@ public class Ball : MonoBehaviour
 			return;
 		}
 		stayCounter += Time.deltaTime;
-		// Contact lasting 0.5 s marks the ball dead so it heads to the launch point instead of
-		// sticking.
+		// Contact lasting 0.5 s marks the ball dead: it stops, drops its collider and heads to the
+		// launch point instead of sticking.
 		if (stayCounter >= stayMinTime) 
 		{
+			rb2d.velocity = Vector2.zero;
+			myColl.enabled = false;
 			goDead = true;
 		}
 	}

@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using PathologicalGames;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Aims by drag, fires ballNums balls one per intervalTime from ballPosition, and builds the next
@@ -102,8 +103,8 @@ public class BallManager : MonoBehaviour
 
 			string pos = PlayerPrefs.GetString ("ProgressBallPosition");
 			string[] ss = pos.Split (',');
-			float x = float.Parse (ss [0]);
-			float y = float.Parse (ss [1]);
+			float x = float.Parse (ss [0], CultureInfo.InvariantCulture);
+			float y = float.Parse (ss [1], CultureInfo.InvariantCulture);
 			
 			ballPosition = new Vector3 (x, ballY, 0);						// 需要取存储数据
 			ballMark.transform.position = ballPosition;

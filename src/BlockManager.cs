@@ -262,7 +262,7 @@ public class BlockManager : MonoBehaviour, IBlockManager
         // that band empty.
         if (arrList.Count >= 6)
         {
-            if (around < 0.03f)
+            if (around < 0.01f)
             {
                 around2 = 0;
             }
@@ -391,7 +391,7 @@ public class BlockManager : MonoBehaviour, IBlockManager
                     break;
                 }
                 randomIndex = UnityEngine.Random.Range(0, arrList.Count);
-            } while (arrHash.Contains(randomIndex));
+            } while (true);
         }
 
         for (int i = 0; i < arrList.Count; i++)
@@ -440,7 +440,7 @@ public class BlockManager : MonoBehaviour, IBlockManager
             sb.Append(t.transform.position.y.ToString(CultureInfo.InvariantCulture) + ",");
         }
 
-        PlayerPrefs.SetString("ProgressBallPosition", BallManager.Instance.ballPosition.x + "," + BallManager.Instance.ballPosition.y);
+        PlayerPrefs.SetString("ProgressBallPosition", BallManager.Instance.ballPosition.x.ToString(CultureInfo.InvariantCulture) + "," + BallManager.Instance.ballPosition.y.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("ProgressBall", BallManager.Instance.ballNums);
         PlayerPrefs.SetInt("ProgressRow", currRow);
         PlayerPrefs.SetString("ProgressStr", sb.ToString());

@@ -20,15 +20,15 @@ internal class GameManager
 
     public GameManager()
     {
-        // Reuses a ResourcesHUB already in the scene by name. Only a newly instantiated one sets
-        // _resHub, so with an existing object ResHub stays null.
+        // Reuses a ResourcesHUB already in the scene by name, or instantiates one, and keeps its
+        // component in _resHub.
         GameObject prefab = GameObject.Find("ResourcesHUB");
         if (prefab == null)
         {
             prefab = Object.Instantiate(Resources.Load("ResourcesHUB")) as GameObject;
             prefab.name = "ResourcesHUB";
-            _resHub = prefab.GetComponent<ResourcesHUB>();
         }
+        _resHub = prefab.GetComponent<ResourcesHUB>();
     }
 
     /// <summary>

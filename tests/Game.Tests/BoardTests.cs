@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using PathologicalGames;
@@ -39,7 +40,7 @@ public class BoardTests
     }
 
     [Fact]
-    public async Task ARowWithOnePlainBlockAndTwoDoublesIsStillBuilt()
+    public async Task EveryDoubleDrawnIsGivenAndARowWithOnePlainBlockAndTwoDoublesIsStillBuilt()
     {
         Play.Fresh();
         // Under seed 320 the first row has one plain block and draws two doubled ones.
@@ -47,6 +48,12 @@ public class BoardTests
         Task load = Task.Run(() => Play.Load("Game"));
         Assert.True(await Task.WhenAny(load, Task.Delay(10000)) == load, "CreateRow did not finish");
         Assert.Single(Play.With<Block>());
+
+        // Under seed 26 the first row has three plain blocks and all three are drawn, some only after a repeated index.
+        Play.Fresh();
+        Random.InitState(26);
+        Play.Load("Game");
+        Assert.All(Play.With<Block>(), o => Assert.Equal(2, o.GetComponent<Block>().num));
     }
 
     [Fact]
@@ -81,6 +88,14 @@ public class BoardTests
         Assert.Equal(launch.x, GameObject.Find("BallMark").transform.position.x);
         Assert.Equal("x3", Play.Text("BallNumText"));
         Assert.Equal("4", Play.Text("LevelText"));
+
+        // Shot straight up from against the left wall, the ball stays in contact with it; after 0.5 s it heads back.
+        Play.SavedGame(4, "5,2.7,2.3,");
+        PlayerPrefs.SetString("ProgressBallPosition", "-3.075,-3.58");
+        Play.Load("Game");
+        Play.Run("drag 320 700 320 450");
+        Play.Run("wait 2");
+        Assert.Empty(Play.With<Ball>());
     }
 
     [Fact]
@@ -138,6 +153,23 @@ public class BoardTests
         Assert.Equal(before, Board());
         Assert.Equal("2", Play.Text("LevelText"));
         Assert.Equal("x1", Play.Text("BallNumText"));
+
+        // Under a locale with a decimal comma, the launch point is read and saved as written.
+        CultureInfo locale = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            PlayerPrefs.SetString("ProgressBallPosition", "1.5,-3.58");
+            Play.Load("Game");
+            GameManager.instance.blockManager.CreateRow();
+            Engine.Run(0.5f);
+            Play.Load("Game");
+            Assert.Equal(1.5f, GameObject.Find("BallMark").transform.position.x);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = locale;
+        }
     }
 
     [Fact]
