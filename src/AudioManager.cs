@@ -63,9 +63,10 @@ public class AudioManager
 		string userName = PlayerPrefs.GetString ("Username");
 		if (userName == null || userName == string.Empty || userName.Length == 0) 
 		{
-			// The guest name is elapsed milliseconds divided by 97 and is saved only when over 16
-			// characters, so it usually differs between calls.
+			// The guest name is elapsed milliseconds divided by 97, saved so that later calls return
+			// the same name.
 			userName = "Guest" + ((long)DateTime.Now.Subtract (DateTime.Parse ("2017-4-1")).TotalMilliseconds) / 97;
+			PlayerPrefs.SetString ("Username", userName);
 		}
 		if (userName.Length > 16) 
 		{

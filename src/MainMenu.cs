@@ -87,12 +87,14 @@ public class MainMenu : MonoBehaviour
         {
             rateButton.gameObject.SetActive(false);
             shopButton.gameObject.SetActive(false);
+            giftcodeButton.SetActive(false);
         }
     }
 
     void RequestAd()
     {
-        IAPMain.instance._ShowBannerAd();
+        if (IAPMain.instance != null)
+            IAPMain.instance._ShowBannerAd();
     }
 
     public void OnClickGiftcode()

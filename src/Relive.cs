@@ -24,6 +24,9 @@ public class Relive : MonoBehaviour
 			if (IAPMain.instance._IsReliveAdReady ()) 
 			{
 				freeButton.SetActive (true);
+			} else 
+			{
+				freeButton.SetActive (false);
 			}
 		}
 

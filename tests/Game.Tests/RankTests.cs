@@ -45,7 +45,7 @@ public class RankTests
             Text tip = Play.Find<Text>("ChangeTip");
             Assert.Equal("Invalid name", tip.text);
             Assert.Equal(Color.red, tip.color);
-            Assert.Equal("", PlayerPrefs.GetString("Username"));
+            Assert.StartsWith("Guest", PlayerPrefs.GetString("Username"));
 
             Play.Run("click RankUI OnInputEnd Bob");
             Assert.Equal("Rename Success", tip.text);
