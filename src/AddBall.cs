@@ -10,7 +10,7 @@ public class AddBall : MonoBehaviour
 		if (other.gameObject.CompareTag ("Ball")) 
 		{
 			BallManager.Instance.AddBallNum ();
-			GameManager.instance.blockManager.RemoveBlock (this.transform, 2);
+			GameManager.instance.blockManager.RemoveBlock (this.transform, (int)BlockParticleType.BALL);
 		}
 	}
 }

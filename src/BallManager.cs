@@ -220,8 +220,8 @@ public class BallManager : MonoBehaviour
 		}
 		Vector2 tmpDir = eventData.pressPosition - eventData.position;
 		float rad = Mathf.Atan2 (tmpDir.y, tmpDir.x);		// 弧度 -> var rad = Math.atan(dy / dx);
-		// 57.29578 is 180/π; as the drag is downward, the angle lies between 0 and 180.
-		float radAng = 57.29578f * rad;					// 角度 -> var angle = 180 / (Math.PI / rad);
+		// As the drag is downward, the angle lies between 0 and 180.
+		float radAng = Mathf.Rad2Deg * rad;					// 角度 -> var angle = 180 / (Math.PI / rad);
 		// Aims within 5° of horizontal return early and leave the previous dir unchanged.
 		if (radAng >= 175 || radAng <= 5) 
 		{
@@ -248,7 +248,7 @@ public class BallManager : MonoBehaviour
 			{
 				guideList [i].gameObject.SetActive (true);
 				// Guide dots start 0.4 units from the ball and are spaced 0.7 × scale apart.
-				guideList [i].transform.position = ballPosition + d3 * offsetFirst + d3 * (float)index * 0.7f * scale;
+				guideList [i].transform.position = ballPosition + d3 * offsetFirst + d3 * index * 0.7f * scale;
 				guideList [i].transform.localScale = new Vector3 (scale, scale, 1);
 				index++;
 			}
@@ -298,8 +298,7 @@ public class BallManager : MonoBehaviour
 		if (!isReceiveNextPosition) 
 		{
 			isReceiveNextPosition = true;
-			// Launch height is always -3.58, the same as ballY.
-			pos.y = -3.58f;
+			pos.y = ballY;
 			nextBallPosition = pos;
 			
 			nextBallMark.SetActive (true);

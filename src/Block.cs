@@ -59,7 +59,7 @@ public class Block : MonoBehaviour
 			num--;
 			if (num <= 0) 
 			{
-				GameManager.instance.blockManager.RemoveBlock (this.transform, 1);
+				GameManager.instance.blockManager.RemoveBlock (this.transform, (int)BlockParticleType.BLOCK);
 			} else 
 			{
 				UpdateShow ();

@@ -120,8 +120,8 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
                     }
                     else
                     {
-                        // Type 99 is a star block; it carries only a wave, no score.
-                        if (type == 99)
+                        // A star block carries only a wave, no score.
+                        if (type == (int)BlockTypes.Star)
                         {
                             StarBlock s1 = newBlock.GetComponent<StarBlock>();
                             s1.CurrWave = currWave;
@@ -165,8 +165,8 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
     public void RemoveStarBlock(Transform b,int wave)
     {
         clearStarCount++;
-        // The star itself plus every block of the same wave is removed, all with particle type 1.
-        RemoveBlock(b, 1);
+        // The star itself plus every block of the same wave is removed, all with the block particle.
+        RemoveBlock(b, (int)BlockParticleType.BLOCK);
         dels.Clear();
         Block tmpb = null;
         StarBlock tmps = null;
@@ -202,7 +202,7 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
         
         foreach (Transform t in dels)
         {
-            RemoveBlock(t, 1);
+            RemoveBlock(t, (int)BlockParticleType.BLOCK);
         }
         dels.Clear();
 
@@ -226,14 +226,14 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
     public void RemoveBlock(Transform b,int particleType = 0)
     {
         Debug.Log("particleType = "+particleType);
-        // Type 1 spawns the break particle; type 2 also leaves a green ball that is collected on
-        // the next row move.
-        if (particleType == 1)
+        // BLOCK spawns the break particle; BALL also leaves a green ball that is collected on the
+        // next row move.
+        if (particleType == (int)BlockParticleType.BLOCK)
         {
 			Transform particle = PoolManager.Pools["Pool"].Spawn(blockParticle);
 			particle.transform.SetParent(this.transform);
 			particle.position = b.position;
-        }else if(particleType == 2)
+        }else if(particleType == (int)BlockParticleType.BALL)
         {
 			Transform particle2 = PoolManager.Pools["Pool"].Spawn(addBlockParticle);
 			particle2.transform.SetParent(this.transform);
