@@ -36,7 +36,7 @@ public class BlockManager : MonoBehaviour, IBlockManager
     private float moveOffset;
     private float moveTotal;
     private GameOver _gameOver;
-    ArrayList tempInts;
+    ArrayList slotOrder;
     private bool isRelived = false;
 
     void Awake()
@@ -52,16 +52,16 @@ public class BlockManager : MonoBehaviour, IBlockManager
         dels = new List<Transform>();
         greenBalls = new List<Transform>();
 
-        tempInts = new ArrayList();
+        slotOrder = new ArrayList();
         // Slot indices 0 to 6, shuffled in place by CreateRow to decide which slot gets which kind
         // of item.
-        tempInts.Add(0);
-        tempInts.Add(1);
-        tempInts.Add(2);
-        tempInts.Add(3);
-        tempInts.Add(4);
-        tempInts.Add(5);
-        tempInts.Add(6);
+        slotOrder.Add(0);
+        slotOrder.Add(1);
+        slotOrder.Add(2);
+        slotOrder.Add(3);
+        slotOrder.Add(4);
+        slotOrder.Add(5);
+        slotOrder.Add(6);
 
         int row = PlayerPrefs.GetInt("ProgressRow", 0);
         // A saved row above 1 means a game was left unfinished, so the board is rebuilt from saved
@@ -135,12 +135,12 @@ public class BlockManager : MonoBehaviour, IBlockManager
 
         // Swaps each entry with a random one. This is the simple swap-with-any shuffle, not the
         // Fisher-Yates form.
-        for (int i = 0; i < tempInts.Count; i++)
+        for (int i = 0; i < slotOrder.Count; i++)
         {
-            int randomPos = UnityEngine.Random.Range(0, tempInts.Count);
-            int temp = (int)tempInts[randomPos];
-            tempInts[randomPos] = tempInts[i];
-            tempInts[i] = temp;
+            int randomPos = UnityEngine.Random.Range(0, slotOrder.Count);
+            int temp = (int)slotOrder[randomPos];
+            slotOrder[randomPos] = slotOrder[i];
+            slotOrder[i] = temp;
         }
 
         int b = UnityEngine.Random.Range(0, 7);    //随机一个加球的装置
@@ -173,18 +173,18 @@ public class BlockManager : MonoBehaviour, IBlockManager
         }
         int g = UnityEngine.Random.Range(0, 7);    //随机一个金币
 
-        bool flag = false;
+        bool addBallPlaced = false;
         ArrayList arrList = new ArrayList();
         for (int i = 0; i < 7; i++)
         {
-            int pos = (int)tempInts[i];
+            int pos = (int)slotOrder[i];
             if (b == pos)
             {
-                // The flag caps add-ball items at one per row. Any later slot that matches b or a
-                // position is left empty, not filled with a block.
-                if (currRow != 1 && !flag)
+                // addBallPlaced caps add-ball items at one per row. Any later slot that matches b or
+                // a position is left empty, not filled with a block.
+                if (currRow != 1 && !addBallPlaced)
                 {
-                    flag = true;
+                    addBallPlaced = true;
                     Transform blockTrans = PoolManager.Pools["Pool"].Spawn(addBallPrefab);
                     blockTrans.SetParent(transform);
                     blockTrans.position = new Vector3((pos - 3) * offset, startY, 0);
@@ -193,9 +193,9 @@ public class BlockManager : MonoBehaviour, IBlockManager
             }
             else if (position1 == pos)
             {
-                if (currRow != 1 && !flag)
+                if (currRow != 1 && !addBallPlaced)
                 {
-                    flag = true;
+                    addBallPlaced = true;
                     Transform blockTrans = PoolManager.Pools["Pool"].Spawn(addBallPrefab);
                     blockTrans.SetParent(transform);
                     blockTrans.position = new Vector3((pos - 3) * offset, startY, 0);
@@ -204,9 +204,9 @@ public class BlockManager : MonoBehaviour, IBlockManager
             }
             else if (position2 == pos)
             {
-                if (currRow != 1 && !flag)
+                if (currRow != 1 && !addBallPlaced)
                 {
-                    flag = true;
+                    addBallPlaced = true;
                     Transform blockTrans = PoolManager.Pools["Pool"].Spawn(addBallPrefab);
                     blockTrans.SetParent(transform);
                     blockTrans.position = new Vector3((pos - 3) * offset, startY, 0);
@@ -215,9 +215,9 @@ public class BlockManager : MonoBehaviour, IBlockManager
             }
             else if (position3 == pos)
             {
-                if (currRow != 1 && !flag)
+                if (currRow != 1 && !addBallPlaced)
                 {
-                    flag = true;
+                    addBallPlaced = true;
                     Transform blockTrans = PoolManager.Pools["Pool"].Spawn(addBallPrefab);
                     blockTrans.SetParent(transform);
                     blockTrans.position = new Vector3((pos - 3) * offset, startY, 0);
@@ -226,9 +226,9 @@ public class BlockManager : MonoBehaviour, IBlockManager
             }
             else if (position4 == pos)
             {
-                if (currRow != 1 && !flag)
+                if (currRow != 1 && !addBallPlaced)
                 {
-                    flag = true;
+                    addBallPlaced = true;
                     Transform blockTrans = PoolManager.Pools["Pool"].Spawn(addBallPrefab);
                     blockTrans.SetParent(transform);
                     blockTrans.position = new Vector3((pos - 3) * offset, startY, 0);
@@ -254,133 +254,133 @@ public class BlockManager : MonoBehaviour, IBlockManager
             }
         }
         // Picks how many of the row's plain blocks get double value (0 to 4). The weights depend
-        // on how many blocks the row has. For example, with 6 or more blocks, around = 0.5 falls
-        // under 0.71 and gives 2.
-        float around = UnityEngine.Random.Range(0f, 1f);
-        int around2;
+        // on how many blocks the row has. For example, with 6 or more blocks, doubleRoll = 0.5
+        // falls under 0.71 and gives 2.
+        float doubleRoll = UnityEngine.Random.Range(0f, 1f);
+        int doubleCount;
         // Each band's upper bound is the running sum of the weights. A final weight of 0.0 makes
         // that band empty.
         if (arrList.Count >= 6)
         {
-            if (around < 0.01f)
+            if (doubleRoll < 0.01f)
             {
-                around2 = 0;
+                doubleCount = 0;
             }
-            else if (around < 0.30f + 0.01f)
+            else if (doubleRoll < 0.30f + 0.01f)
             {
-                around2 = 1;
+                doubleCount = 1;
             }
-            else if (around < 0.40f + 0.30f + 0.01f)
+            else if (doubleRoll < 0.40f + 0.30f + 0.01f)
             {
-                around2 = 2;
+                doubleCount = 2;
             }
-            else if (around < 0.28f + 0.40f + 0.30f + 0.01f)
+            else if (doubleRoll < 0.28f + 0.40f + 0.30f + 0.01f)
             {
-                around2 = 3;
+                doubleCount = 3;
             }
             else
             {
-                around2 = 4;
+                doubleCount = 4;
             }
         }
         else if (arrList.Count >= 5)
         {
-            if (around < 0.05f)
+            if (doubleRoll < 0.05f)
             {
-                around2 = 0;
+                doubleCount = 0;
             }
-            else if (around < 0.40f + 0.05f)
+            else if (doubleRoll < 0.40f + 0.05f)
             {
-                around2 = 1;
+                doubleCount = 1;
             }
-            else if (around < 0.33f + 0.40f + 0.05f)
+            else if (doubleRoll < 0.33f + 0.40f + 0.05f)
             {
-                around2 = 2;
+                doubleCount = 2;
             }
-            else if (around < 0.22f + 0.33f + 0.40f + 0.05f)
+            else if (doubleRoll < 0.22f + 0.33f + 0.40f + 0.05f)
             {
-                around2 = 3;
+                doubleCount = 3;
             }
             else
             {
-                around2 = 4;
+                doubleCount = 4;
             }
         }
         else if (arrList.Count >= 4)
         {
-            if (around < 0.25f)
+            if (doubleRoll < 0.25f)
             {
-                around2 = 0;
+                doubleCount = 0;
             }
-            else if (around < 0.45f + 0.25f)
+            else if (doubleRoll < 0.45f + 0.25f)
             {
-                around2 = 1;
+                doubleCount = 1;
             }
-            else if (around < 0.27f + 0.45f + 0.25f)
+            else if (doubleRoll < 0.27f + 0.45f + 0.25f)
             {
-                around2 = 2;
+                doubleCount = 2;
             }
-            else if (around < 0.03f + 0.27f + 0.45f + 0.25f)
+            else if (doubleRoll < 0.03f + 0.27f + 0.45f + 0.25f)
             {
-                around2 = 3;
+                doubleCount = 3;
             }
             else
             {
-                around2 = 4;
+                doubleCount = 4;
             }
         }
         else if (arrList.Count >= 3)
         {
-            if (around < 0.40f)
+            if (doubleRoll < 0.40f)
             {
-                around2 = 0;
+                doubleCount = 0;
             }
-            else if (around < 0.44f + 0.40f)
+            else if (doubleRoll < 0.44f + 0.40f)
             {
-                around2 = 1;
+                doubleCount = 1;
             }
-            else if (around < 0.15f + 0.44f + 0.40f)
+            else if (doubleRoll < 0.15f + 0.44f + 0.40f)
             {
-                around2 = 2;
+                doubleCount = 2;
             }
-            else if (around < 0.01f + 0.15f + 0.44f + 0.40f)
+            else if (doubleRoll < 0.01f + 0.15f + 0.44f + 0.40f)
             {
-                around2 = 3;
+                doubleCount = 3;
             }
             else
             {
-                around2 = 4;
+                doubleCount = 4;
             }
         }
         else
         {
-            if (around < 0.70f)
+            if (doubleRoll < 0.70f)
             {
-                around2 = 0;
+                doubleCount = 0;
             }
-            else if (around < 0.25f + 0.70f)
+            else if (doubleRoll < 0.25f + 0.70f)
             {
-                around2 = 1;
+                doubleCount = 1;
             }
-            else if (around < 0.05f + 0.25f + 0.70f)
+            else if (doubleRoll < 0.05f + 0.25f + 0.70f)
             {
-                around2 = 2;
+                doubleCount = 2;
             }
-            else if (around < 0.0f + 0.05f + 0.25f + 0.70f)
+            else if (doubleRoll < 0.0f + 0.05f + 0.25f + 0.70f)
             {
-                around2 = 3;
+                doubleCount = 3;
             }
             else
             {
-                around2 = 4;
+                doubleCount = 4;
             }
         }
 
         HashSet<int> arrHash = new HashSet<int>();
-        // Draws distinct indices until around2 are chosen; no more can be doubled than the row has
-        // plain blocks, or no unused index would remain.
-        around2 = Mathf.Min(around2, arrList.Count);
-        for (int i = 0; i < around2; i++)
+        // Draws distinct indices until doubleCount are chosen; no more can be doubled than the row
+        // has plain blocks, or no unused index would remain.
+        doubleCount = Mathf.Min(doubleCount, arrList.Count);
+        for (int i = 0; i < doubleCount; i++)
         {
             int randomIndex = UnityEngine.Random.Range(0, arrList.Count);
             do

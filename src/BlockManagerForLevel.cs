@@ -91,22 +91,22 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
     {
         // Every parsed row is placed up front; row 0 sits 8 rows below startY and later rows stack
         // higher.
-        int maxSpendWaves = levelParser.data.Length;
-        for (int i = 0; i < maxSpendWaves; i++)
+        int rowCount = levelParser.data.Length;
+        for (int i = 0; i < rowCount; i++)
         {
             for (int j = 0; j < 7; j++)
             {
                 // Each row must hold at least 7 cells.
-                int spend = levelParser.data[i][j];
+                int cell = levelParser.data[i][j];
 
-                if (spend > 0)
+                if (cell > 0)
                 {
                     // Cell value packs score, type and wave: 1250307 gives wave 7, type 3, score
                     // 125.
-                    int currWave = spend % 100;
-                    int type = spend / 100 % 100;
+                    int currWave = cell % 100;
+                    int type = cell / 100 % 100;
 
-                    int blockScore = spend / 10000;
+                    int blockScore = cell / 10000;
 
                     Transform newBlock = GameManager.instance.SpawnBlock((BlockTypes)type);
                     newBlock.transform.SetParent(this.transform);
@@ -123,8 +123,8 @@ public class BlockManagerForLevel : MonoBehaviour, IBlockManager
                         // A star block carries only a wave, no score.
                         if (type == (int)BlockTypes.Star)
                         {
-                            StarBlock s1 = newBlock.GetComponent<StarBlock>();
-                            s1.CurrWave = currWave;
+                            StarBlock star = newBlock.GetComponent<StarBlock>();
+                            star.CurrWave = currWave;
                         }
                     }
                     allBlocks.Add(newBlock);

@@ -22,13 +22,13 @@ internal class GameManager
     {
         // Reuses a ResourcesHUB already in the scene by name, or instantiates one, and keeps its
         // component in _resHub.
-        GameObject prefab = GameObject.Find("ResourcesHUB");
-        if (prefab == null)
+        GameObject hub = GameObject.Find("ResourcesHUB");
+        if (hub == null)
         {
-            prefab = Object.Instantiate(Resources.Load("ResourcesHUB")) as GameObject;
-            prefab.name = "ResourcesHUB";
+            hub = Object.Instantiate(Resources.Load("ResourcesHUB")) as GameObject;
+            hub.name = "ResourcesHUB";
         }
-        _resHub = prefab.GetComponent<ResourcesHUB>();
+        _resHub = hub.GetComponent<ResourcesHUB>();
     }
 
     /// <summary>

@@ -126,9 +126,9 @@ public class IAPMain : MonoBehaviour
 
 	public void GiveVideoRewardGold(string goldNum)
 	{
-		int nunm = int.Parse(goldNum);
-		PlayerPrefs.SetInt("Gold",PlayerPrefs.GetInt("Gold",0) + nunm);
-		Debug.Log("GiveVideoRewardGold = " + nunm);
+		int num = int.Parse(goldNum);
+		PlayerPrefs.SetInt("Gold",PlayerPrefs.GetInt("Gold",0) + num);
+		Debug.Log("GiveVideoRewardGold = " + num);
 		if(viewAdCallback != null)
 		{
 			viewAdCallback();
@@ -137,9 +137,9 @@ public class IAPMain : MonoBehaviour
 
 	public void GiveGold(string goldNum)
 	{
-		int nunm = int.Parse(goldNum);
-		PlayerPrefs.SetInt("Gold",PlayerPrefs.GetInt("Gold",0) + nunm);
-		Debug.Log("GiveGold = " + nunm);
+		int num = int.Parse(goldNum);
+		PlayerPrefs.SetInt("Gold",PlayerPrefs.GetInt("Gold",0) + num);
+		Debug.Log("GiveGold = " + num);
 	}
 
 	void UserShared(string s)

@@ -12,33 +12,33 @@ public class LevelParser
 	public int[][] data;
 	public LevelParser(string resPath)
 	{
-		TextAsset dataFilesBin = Resources.Load(resPath, typeof(TextAsset)) as TextAsset;
-		string[] lines = dataFilesBin.text.Split( '\r' );
-		string[][] box = new string[lines.Length-1][];
+		TextAsset asset = Resources.Load(resPath, typeof(TextAsset)) as TextAsset;
+		string[] lines = asset.text.Split( '\r' );
+		string[][] cells = new string[lines.Length-1][];
 		for(int i=0;i < lines.Length-1;i++)
 		{
-			box[i] = lines[i].Split( '\t' );
+			cells[i] = lines[i].Split( '\t' );
 		}
-		// One less than box rows because row 0 is the header, not block data.
-		data = new int[box.Length-1][];
+		// One less than the split rows because row 0 is the header, not block data.
+		data = new int[cells.Length-1][];
 
-		for(int i=0;i<box.Length;i++)
+		for(int i=0;i<cells.Length;i++)
 		{
 			if(i == 0)
 			{
-				startBalls = int.Parse(box[i][0]);
-				waves = int.Parse(box[i][1]);
+				startBalls = int.Parse(cells[i][0]);
+				waves = int.Parse(cells[i][1]);
 				Debug.Log("startBalls = "+startBalls +" waves = "+waves);
 			}
 			else
 			{
-				data[i-1] = new int[box[i].Length];
+				data[i-1] = new int[cells[i].Length];
 				// A bad cell is logged and the row is kept with the cells parsed so far; the rest
 				// stay 0, which means no block.
 				try{
-				for(int j=0;j<box[i].Length;j++)
+				for(int j=0;j<cells[i].Length;j++)
 				{
-					data[i-1][j] = int.Parse(box[i][j]);
+					data[i-1][j] = int.Parse(cells[i][j]);
 					Debug.Log(""+data[i-1][j]); 
 				}
 			}catch(System.Exception ex)
