@@ -12,13 +12,13 @@ public class AutoCameraSize : MonoBehaviour
 
 		Debug.Log ("screenHeight = " + screenHeight);
 
-		float ra = screenWidth / devWidth;
-		float rb = screenHeight / 200f;
+		float widthScale = screenWidth / devWidth;
+		float size = screenHeight / 200f;
 
 		// Fixes the visible width at 6.4 world units: e.g. 1080x1920 gives 9.6 / 1.6875 ≈ 5.69.
-		rb /= ra;
+		size /= widthScale;
 		
 		Camera camera = GetComponent<Camera> ();
-		camera.orthographicSize = rb;
+		camera.orthographicSize = size;
 	}
 }
